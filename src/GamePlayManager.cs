@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 using ELLERIXCustomeSlider;
-using UnityEngine.SceneManagement;
 
 public class GamePlayManager : MonoBehaviour {
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraControl : MonoBehaviour {
+
+    public GameObject playerObj;
+}
