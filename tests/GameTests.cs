@@ -117,6 +117,16 @@ public class GameTests : IDisposable {
     }
 
     [Fact]
+    public void AutomaticGunFiresWhileHeld() {
+        Play(2, 0, "", "tap play", "drag 0 100");
+        scene.ui.FireButtonPressed("down");
+        Host.Run(0.45f);
+        scene.ui.FireButtonPressed("up");
+        Do("wait 1");
+        Assert.True(Printed("text Bullets: 16/20") && !Printed("text Bullets: 14/20"));
+    }
+
+    [Fact]
     public void HitsKillOnceAndShowTheirZone() {
         Play(4, 1, "", "tap play", "drag 0 14", "tap fire");
         Assert.True(Shown("HeadShot") && !Shown("BodyShot") && Printed("text Criminals: 1/3"));
