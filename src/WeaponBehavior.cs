@@ -69,9 +69,10 @@ public class WeaponBehavior : MonoBehaviour {
 
         RaycastHit hit;
         Vector3 direction = cameraTransform.forward;
-        if (Physics.Raycast(cameraTransform.position, direction, out hit, range) && hit.collider.GetComponent<DamageManager>()) {
+        DamageManager target = Physics.Raycast(cameraTransform.position, direction, out hit, range) ? hit.collider.GetComponent<DamageManager>() : null;
+        if (target) {
             if (BulletTimeEffect == null || !BulletTimeEffect(this, hit, bulletPrefab, cameraTransform, damage, direction, playerTransform.position, transform, true, false)) {
-                hit.collider.GetComponent<DamageManager>().ApplyDamage(damage, direction, playerTransform.position, transform, true, false);
+                target.ApplyDamage(damage, direction, playerTransform.position, transform, true, false);
             }
         } else if (bulletsInMagzine == 0 && OnOneShotMissed != null) {
             OnOneShotMissed();

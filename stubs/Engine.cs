@@ -71,7 +71,7 @@ public class GameObject : Object {
     public GameObject(string name, params Type[] components) {
         this.name = name;
         all.Add(this);
-        this.components.Add(new Transform { gameObject = this, name = name });
+        AddComponent(typeof(Transform));
         foreach (Type t in components) {
             AddComponent(t);
         }
@@ -262,8 +262,7 @@ public class MonoBehaviour : Behaviour {
         }
         c.frame = Time.frameCount;
         if (!c.routine.MoveNext()) {
-            c.done = true;
-            coroutines.Remove(c);
+            StopCoroutine(c);
         } else if (c.routine.Current is WaitForSeconds wait) {
             c.resumeAt = Time.time + wait.seconds;
         }
@@ -423,10 +422,11 @@ public static class Physics {
             if (box == null) {
                 continue;
             }
+            Vector3 centre = box.transform.position;
             float enter = 0, exit = float.MaxValue;
             for (int i = 0; i < 3; i++) {
-                float a = (box.transform.position[i] - box.size[i] / 2 - origin[i]) / direction[i];
-                float b = (box.transform.position[i] + box.size[i] / 2 - origin[i]) / direction[i];
+                float a = (centre[i] - box.size[i] / 2 - origin[i]) / direction[i];
+                float b = (centre[i] + box.size[i] / 2 - origin[i]) / direction[i];
                 enter = Math.Max(enter, Math.Min(a, b));
                 exit = Math.Min(exit, Math.Max(a, b));
             }
@@ -469,7 +469,7 @@ public static class Host {
                     b.Send("Update");
                 }
             }
-            foreach (MonoBehaviour b in Behaviours()) {
+            foreach (MonoBehaviour b in live) {
                 foreach (Coroutine c in b.coroutines.ToArray()) {
                     b.Step(c);
                 }
