@@ -285,9 +285,9 @@ public class GamePlayManager : MonoBehaviour {
 
         
         Color amb;
-        // Snow and leaves use the dark skybox and ambient light; rain and clear weather keep the
+        // Snow and rain use the dark skybox and ambient light; leaves and clear weather keep the
         // day look.
-        if (num == 0 || num == 8 || num == 2 || num == 6) {
+        if (num == 0 || num == 8 || num == 1 || num == 7) {
             RenderSettings.skybox = rainAndSnowMat;
             amb = new Color(0.5058824f, 0.4705882f, 0.4078431f);
         } else {

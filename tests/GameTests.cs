@@ -48,6 +48,12 @@ public class GameTests : IDisposable {
         Assert.True(new[] { "Snow", "Leaves", "Rain" }.Count(Shown) <= 1);
         Assert.True(Shown("ObjectiveData3") && Shown("ObjectiveDialogue") && Printed("text Objective: Take Out 2 Criminals"));
         Assert.True(Printed("sound GamePlay play"));
+        for (int i = 0; i < 20; i++) {
+            Host.Unload();
+            screen.GetStringBuilder().Clear();
+            Play(3, 2, "");
+            Assert.Equal(Shown("Snow") || Shown("Rain"), RenderSettings.skybox.name == "RainAndSnow");
+        }
     }
 
     [Fact]
