@@ -13,16 +13,16 @@ public class GSFPSTouchesHandler : EventTrigger {
 	public override void OnBeginDrag(PointerEventData data) {
 		// Skipped when nothing is subscribed.
 		if( onTouchBeginEvent != null )
-			onTouchBeginEvent( ( Vector2 )data.position );
+			onTouchBeginEvent( data.position );
 	}
 
 	public override void OnDrag(PointerEventData data) {
 		if( onTouchMovEvent != null )
-			onTouchMovEvent( ( Vector2 )data.position );
+			onTouchMovEvent( data.position );
 	}
 
 	public override void OnEndDrag(PointerEventData data) {
 		if( onTouchEndEvent != null )
-			onTouchEndEvent( ( Vector2 )data.position );
+			onTouchEndEvent( data.position );
 	}
 }

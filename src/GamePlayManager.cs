@@ -202,8 +202,8 @@ public class GamePlayManager : MonoBehaviour {
 
         // Each child of firstPersonPositions belongs to one level, by index; a level index past
         // the child count throws. The player and the camera get the same local position.
-        fpsPlayer.transform.localPosition = new Vector3(firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.x, firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.y, firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.z);
-        fpsCamera.transform.localPosition = new Vector3(firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.x, firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.y, firstPersonPositions.transform.GetChild(currentLevel).transform.localPosition.z);
+        fpsPlayer.transform.localPosition = firstPersonPositions.GetChild(currentLevel).localPosition;
+        fpsCamera.transform.localPosition = firstPersonPositions.GetChild(currentLevel).localPosition;
     }
 
     private void SetWeapon() {

@@ -37,7 +37,7 @@ public class HeaderFooter : MonoBehaviour
     public static void SetObjectiveText(string str)
     {
         // Requires an enabled instance; it throws if Instance was never set.
-        Instance.objectiveText.text = str.ToString();
+        Instance.objectiveText.text = str;
     }
 
     public static void SetRewardText(int reward)

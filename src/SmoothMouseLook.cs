@@ -88,10 +88,9 @@ public class SmoothMouseLook : MonoBehaviour {
 		{
 			GetComponent<Rigidbody>().freezeRotation = true;
 		}
-		Vector3 tmpStartRotation= new Vector3(Camera.main.transform.eulerAngles.x, Camera.main.transform.eulerAngles.y, 0);
 		// The start pose keeps the camera's pitch and yaw but drops roll. rotationX and rotationY
 		// are offsets from it.
-		originalRotation.eulerAngles = tmpStartRotation;
+		originalRotation.eulerAngles = new Vector3(Camera.main.transform.eulerAngles.x, Camera.main.transform.eulerAngles.y, 0);
 		// Both per-level arrays are indexed by SessionManager.currentLevel, so startAngleRotations
 		// needs an entry for every level. An empty constraint array keeps the inspector limits.
 		rotationX = startAngleRotations[SessionManager.currentLevel].X;

@@ -121,7 +121,7 @@ public class Tutorial : MonoBehaviour {
 
     void ArrangeScales()
     {
-        fireButton.transform.localScale = new Vector3(1, 1, 1);
+        fireButton.transform.localScale = Vector3.one;
     }
 
     public void SkipButtonTutorialClicked()
