@@ -83,13 +83,13 @@ public class GamePlayManager : MonoBehaviour {
         UIHandler.OnFirePressed += UIHandler_FireWeapon;
         UIHandler.OnTutorialNextItem += NextTutorialItem;
         UIHandler.OnTurnObjectiveDataOff += SetObjectiveData;
-        UIHandler.OnSetHeaderFooter += UIHandler_OnTurnOffHeaderFooter;
+        UIHandler.OnSetHeaderFooter += UIHandler_OnSetHeaderFooter;
         UIHandler.OnGenerateEnemies += UIHandler_OnGenerateEnemies;
         UIHandler.OnShowLoading += UIHandler_OnShowLoading;
 
         SplineMoveEvents.OnLevelFailed += LevelFail;
-        SplineMoveEvents.OnCriminalsEscaped += SplineMoveEvents_CriminalsEscaped_;
-        SplineMoveEvents.OnBlast += SplineMoveEvents_Blast_;
+        SplineMoveEvents.OnCriminalsEscaped += SplineMoveEvents_CriminalsEscaped;
+        SplineMoveEvents.OnBlast += SplineMoveEvents_Blast;
         SplineMoveEvents.OnPhoneCall += SplineMoveEvents_OnPhoneCall;
         SplineMoveEvents.OnFreeModeEnemyEscaped += SplineMoveEvents_OnFreeModeEnemyEscaped;
 
@@ -135,13 +135,13 @@ public class GamePlayManager : MonoBehaviour {
         UIHandler.OnFirePressed -= UIHandler_FireWeapon;
         UIHandler.OnTutorialNextItem -= NextTutorialItem;
         UIHandler.OnTurnObjectiveDataOff -= SetObjectiveData;
-        UIHandler.OnSetHeaderFooter -= UIHandler_OnTurnOffHeaderFooter;
+        UIHandler.OnSetHeaderFooter -= UIHandler_OnSetHeaderFooter;
         UIHandler.OnGenerateEnemies -= UIHandler_OnGenerateEnemies;
         UIHandler.OnShowLoading -= UIHandler_OnShowLoading;
 
         SplineMoveEvents.OnLevelFailed -= LevelFail;
-        SplineMoveEvents.OnCriminalsEscaped -= SplineMoveEvents_CriminalsEscaped_;
-        SplineMoveEvents.OnBlast -= SplineMoveEvents_Blast_;
+        SplineMoveEvents.OnCriminalsEscaped -= SplineMoveEvents_CriminalsEscaped;
+        SplineMoveEvents.OnBlast -= SplineMoveEvents_Blast;
         SplineMoveEvents.OnPhoneCall -= SplineMoveEvents_OnPhoneCall;
         SplineMoveEvents.OnFreeModeEnemyEscaped -= SplineMoveEvents_OnFreeModeEnemyEscaped;
 
@@ -241,7 +241,7 @@ public class GamePlayManager : MonoBehaviour {
         }
     }
 
-    private void UIHandler_OnTurnOffHeaderFooter(bool val) {
+    private void UIHandler_OnSetHeaderFooter(bool val) {
         if (OnSetHeaderFooter != null) {
             OnSetHeaderFooter(val);
         }
@@ -268,17 +268,17 @@ public class GamePlayManager : MonoBehaviour {
 
     void SetEnvironmentEffects() {
 
-        // Random.Range with ints excludes the upper bound, so num is 0..8. 0/8 give snow, 2/6
+        // Random.Range with ints excludes the upper bound, so weather is 0..8. 0/8 give snow, 2/6
         // leaves, 1/7 rain, and 3, 4, 5 give no effect.
-        int num = Random.Range(0, 9);
+        int weather = Random.Range(0, 9);
 
-        if (num == 0 || num == 8) {
+        if (weather == 0 || weather == 8) {
             // snowing
             environmentEffects.GetChild(0).gameObject.SetActive(true);
-        } else if (num == 2 || num == 6) {
+        } else if (weather == 2 || weather == 6) {
             //leaves
             environmentEffects.GetChild(1).gameObject.SetActive(true);
-        } else if (num == 1 || num == 7) {
+        } else if (weather == 1 || weather == 7) {
             //rain
             environmentEffects.GetChild(2).gameObject.SetActive(true);
         }
@@ -287,7 +287,7 @@ public class GamePlayManager : MonoBehaviour {
         Color amb;
         // Snow and rain use the dark skybox and ambient light; leaves and clear weather keep the
         // day look.
-        if (num == 0 || num == 8 || num == 1 || num == 7) {
+        if (weather == 0 || weather == 8 || weather == 1 || weather == 7) {
             RenderSettings.skybox = rainAndSnowMat;
             amb = new Color(0.5058824f, 0.4705882f, 0.4078431f);
         } else {
@@ -424,7 +424,7 @@ public class GamePlayManager : MonoBehaviour {
 
     }
 
-    bool WeaponBehavior_BulletTimeEffect(WeaponBehavior weaponBehaviour_, RaycastHit hit, GameObject BulletPrefab, Transform bulletInitPos, float damageAmt, Vector3 directionArg, Vector3 playerPos, Transform myTransform, bool isPlayer, bool isExplosion) {
+    bool WeaponBehavior_BulletTimeEffect(WeaponBehavior weaponBehavior, RaycastHit hit, GameObject bulletPrefab, Transform bulletInitPos, float damageAmt, Vector3 directionArg, Vector3 playerPos, Transform myTransform, bool isPlayer, bool isExplosion) {
 
         // Runs only when this shot is meant to be the last kill, i.e. exactly one enemy short of
         // the level's target count; returning false leaves the normal shot path to apply the hit.
@@ -473,9 +473,9 @@ public class GamePlayManager : MonoBehaviour {
         // bullet's own view renders. The Bullet later raises OnEnableGamePlay and
         // OnTimeScaleNormal to undo this.
         HideRequiredObjects();
-        GameObject bullet_ = Instantiate(BulletPrefab, bulletInitPos.position, bulletInitPos.rotation);
-        bullet_.SetActive(true);
-        Bullet bulletScript = bullet_.GetComponent<Bullet>();
+        GameObject bullet = Instantiate(bulletPrefab, bulletInitPos.position, bulletInitPos.rotation);
+        bullet.SetActive(true);
+        Bullet bulletScript = bullet.GetComponent<Bullet>();
         bulletScript.damageAmt = damageAmt;
         bulletScript.directionArg = directionArg;
         bulletScript.playerPos = playerPos;
@@ -599,10 +599,10 @@ public class GamePlayManager : MonoBehaviour {
     }
 
     void Bullet_TimeScaleNormal() {
-        StartCoroutine(SetTimerTo1Coroutine());
+        StartCoroutine(SetTimeScaleTo1Coroutine());
     }
 
-    IEnumerator SetTimerTo1Coroutine() {
+    IEnumerator SetTimeScaleTo1Coroutine() {
         // The delay is measured in scaled time, so it may last longer in real time if timeScale is
         // still low when it starts.
         yield return new WaitForSeconds(0.1f);
@@ -644,13 +644,13 @@ public class GamePlayManager : MonoBehaviour {
         uiHandlerScript.UpdateXFactor(str);
     }
 
-    void SplineMoveEvents_CriminalsEscaped_() {
+    void SplineMoveEvents_CriminalsEscaped() {
         if (levelObject.transform.GetChild(currentLevel).GetComponent<LevelController>()) {
             levelObject.transform.GetChild(currentLevel).GetComponent<LevelController>().TurnOnEnemies();
         }
     }
 
-    void SplineMoveEvents_Blast_() {
+    void SplineMoveEvents_Blast() {
         if (levelObject.transform.GetChild(currentLevel).GetComponent<LevelController>()) {
             levelObject.transform.GetChild(currentLevel).GetComponent<LevelController>().Blast();
         }

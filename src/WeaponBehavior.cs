@@ -8,7 +8,7 @@ public class WeaponBehavior : MonoBehaviour {
 
     public delegate void WeaponEvent();
     public delegate void UpdateBulletsInMagzine(int bulletsLeft, int bulletsInMagzine);
-    public delegate bool BulletTime(WeaponBehavior weaponBehaviour_, RaycastHit hit, GameObject BulletPrefab, Transform bulletInitPos, float damageAmt, Vector3 directionArg, Vector3 playerPos, Transform myTransform, bool isPlayer, bool isExplosion);
+    public delegate bool BulletTime(WeaponBehavior weaponBehavior, RaycastHit hit, GameObject bulletPrefab, Transform bulletInitPos, float damageAmt, Vector3 directionArg, Vector3 playerPos, Transform myTransform, bool isPlayer, bool isExplosion);
     public static event WeaponEvent OnFirstShot;
     public static event WeaponEvent OnMeleeHit;
     public static event WeaponEvent OnOneShotMissed;
